@@ -52,8 +52,6 @@ namespace Tests
 
         protected static void PressMenuKey() => Frame(() => Engine.Press(KeyCode.Insert));
 
-        protected static bool Drew(string line) => Engine.Drawn.Contains(line);
-
         protected static string Window => Engine.Drawn.FirstOrDefault(x => x.StartsWith("window"));
 
         /// <summary>Closes the open window and waits for the save that closing starts.</summary>

@@ -128,11 +128,11 @@ namespace BattleRight.SDK.UI
             {
                 Drawing = !Drawing;
 
-                // Closing saves configs and opening copies the current rectangle into the sliders.
-                // Drawing is flipped first, so OnStateChange gets the new state.
-                if (!Drawing) SaveConfigs();
+                // Opening and closing copy the current rectangle into the sliders, and closing then
+                // saves configs. Drawing is flipped first, so OnStateChange gets the new state.
+                UpdateValues();
 
-                if (Drawing) UpdateValues();
+                if (!Drawing) SaveConfigs();
 
                 OnStateChange?.Invoke(Drawing);
             }
@@ -234,11 +234,14 @@ namespace BattleRight.SDK.UI
         /// </summary>
         private void SelectMenu(Models.Menu menu)
         {
-            SelectedMenu?.Deselect();
+            // Read once: with nothing selected, each read marks the first visible menu Selected.
+            var oldMenu = SelectedMenu;
+
+            oldMenu?.Deselect();
 
             menu.Clicked();
 
-            OnMenuSelectionChanged?.Invoke(new MenuSelectionChangedArgs(SelectedMenu, menu));
+            OnMenuSelectionChanged?.Invoke(new MenuSelectionChangedArgs(oldMenu, menu));
 
             SelectedMenu = menu;
         }
@@ -319,26 +322,39 @@ namespace BattleRight.SDK.UI
 
                 Instance.Saving = true;
 
+                // The thread saves a copy of the list, so menus added or removed meanwhile don't
+                // break it.
+                var menus = Instance.Menus.ToList();
+
                 // Saving runs on a separate thread, so OnSaveConfig handlers run on that thread,
                 // not Unity's main thread.
                 new Thread(() =>
                 {
-                    foreach (var menu in Instance.Menus)
+                    try
                     {
-                        Logs.Debug($"Saving {menu.Name} config ...");
+                        foreach (var menu in menus)
+                        {
+                            Logs.Debug($"Saving {menu.Name} config ...");
 
-                        menu.SaveMenuConfig();
+                            menu.SaveMenuConfig();
+                        }
+
+                        /*
+                             * Fires an Event after saving the SDK Configs,
+                             * this is to avoid cases where the are saving
+                             * SDK stuff before the SDK managed to save
+                             * its own stuff
+                             */
+                        OnSaveConfig?.Invoke();
                     }
-
-                    /*
-                         * Fires an Event after saving the SDK Configs,
-                         * this is to avoid cases where the are saving
-                         * SDK stuff before the SDK managed to save
-                         * its own stuff
-                         */
-                    OnSaveConfig?.Invoke();
-
-                    Instance.Saving = false;
+                    catch (Exception ex)
+                    {
+                        Logs.Log(ex);
+                    }
+                    finally
+                    {
+                        Instance.Saving = false;
+                    }
                 }).Start();
             }
             catch (Exception ex)

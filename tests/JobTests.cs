@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BattleRight.SDK;
 using BattleRight.SDK.EventsArgs;
 using BattleRight.SDK.UI;
@@ -44,6 +45,12 @@ namespace Tests
             Assert.False(IsOpen);
             Assert.Equal(new[] { true, false }, states);
             Assert.True(File.Exists(Path.Combine(Configs, "sdk.json")));
+
+            // A save that throws still ends, so later closes save again.
+            MainMenu.OnSaveConfig = () => throw new InvalidOperationException("handler failed");
+            PressMenuKey();
+            PressMenuKey();
+            Assert.True(SpinWait.SpinUntil(() => !MainMenu.Instance.Saving, 5000));
         }
 
         [Fact]
@@ -70,6 +77,7 @@ namespace Tests
 
             PressMenuKey();
             Click("Top");
+            Assert.False(MainMenu.GetMenu("sdk").Selected);
             Click("Sub");
             Assert.Contains("button Deep (padding 20)", Engine.Drawn);
             Click("Deep");

@@ -18,7 +18,7 @@ namespace Tests
     public class JobTests : SdkTest
     {
         [Fact]
-        public void J1_Start_MakesTheSdkObjectItsSkinAndItsMenus()
+        public void Start_MakesTheSdkObjectItsSkinAndItsMenus()
         {
             Assert.NotNull(Bootstrap.SdkObj.GetComponent<MenuSkin>());
             Assert.NotNull(Bootstrap.SdkObj.GetComponent<MainMenu>());
@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_MenuKey_OpensAndClosesTheWindow_AndClosingSaves()
+        public void MenuKey_OpensAndClosesTheWindow_AndClosingSaves()
         {
             var states = new List<bool>();
             MainMenu.OnStateChange = states.Add;
@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_Window_ListsTheVisibleMenus_AndDrawsTheFirstVisibleOne()
+        public void Window_ListsTheVisibleMenus_AndDrawsTheFirstVisibleOne()
         {
             MainMenu.AddMenu("addon", "Addon").Add(new MenuLabel("Hello"));
             MainMenu.AddMenu("secret", "Secret", true);
@@ -68,7 +68,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_SelectingASubMenu_KeepsItsParentsOpen_AndAnotherMenuClosesThem()
+        public void SelectingASubMenu_KeepsItsParentsOpen_AndAnotherMenuClosesThem()
         {
             var top = MainMenu.AddMenu("top", "Top");
             top.AddSubMenu("sub", "Sub").AddSubMenu("deep", "Deep").Add(new MenuLabel("Deep value"));
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_Window_MovesByTheStrip_AndStartsWhereItWasSaved()
+        public void Window_MovesByTheStrip_AndStartsWhereItWasSaved()
         {
             PressMenuKey();
             Drag(200, 110, 30, 20);
@@ -107,7 +107,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_Values_AreEditedInTheWindow()
+        public void Values_AreEditedInTheWindow()
         {
             var menu = MainMenu.AddMenu("addon", "Addon");
             var check = menu.Add(new MenuCheckBox("check", "Check"));
@@ -148,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_Keybinds_RunEveryFrame_WithTheWindowClosed()
+        public void Keybinds_RunEveryFrame_WithTheWindowClosed()
         {
             var menu = MainMenu.AddMenu("addon", "Addon");
             var toggle = menu.AddSubMenu("sub", "Sub")
@@ -172,7 +172,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_Config_IsSavedOnClose_AndComesBackOnTheNextStart()
+        public void Config_IsSavedOnClose_AndComesBackOnTheNextStart()
         {
             Menu Build()
             {
@@ -224,7 +224,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_Registry_AddsFindsAndRemovesMenus()
+        public void Registry_AddsFindsAndRemovesMenus()
         {
             var addon = MainMenu.AddMenu("addon", "Addon");
 
@@ -240,7 +240,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_Menu_DrawsItsValuesInOrder_AndGetFindsThemByName()
+        public void Menu_DrawsItsValuesInOrder_AndGetFindsThemByName()
         {
             var menu = MainMenu.AddMenu("addon", "Addon");
             var range = menu.Add(new MenuSlider("range", "Range", 0.5f, 1));
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_Value_RaisesEachChangeOnce_ConvertsAndCopiesConfigs()
+        public void Value_RaisesEachChangeOnce_ConvertsAndCopiesConfigs()
         {
             var menu = MainMenu.AddMenu("addon", "Addon");
             var count = menu.Add(new MenuIntSlider("count", "Count", 3, 10));
@@ -285,7 +285,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_Skin_FallsBackToTheDefault_AndRaisesOnlyForADifferentSkin()
+        public void Skin_FallsBackToTheDefault_AndRaisesOnlyForADifferentSkin()
         {
             MenuSkin.CurrentSkin = null;
             Assert.Same(MenuSkin.DefaultSkin, MenuSkin.CurrentSkin);

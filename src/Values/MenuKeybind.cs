@@ -69,13 +69,11 @@ namespace BattleRight.SDK.UI.Values
         /// </summary>
         public override Dictionary<string, object> GetConfig()
         {
-            var config = new Dictionary<string, object>
+            return new Dictionary<string, object>
             {
                 { nameof(CurrentValue), CurrentValue },
                 { nameof(Key), Key }
             };
-
-            return config;
         }
 
         public override void LoadConfig()

@@ -50,22 +50,18 @@ namespace BattleRight.SDK.UI.Values
         /// <returns></returns>
         public override Dictionary<string, object> GetConfig()
         {
-            var config = new Dictionary<string, object> { { nameof(CurrentValue), CurrentValue } };
-
-            return config;
+            return new Dictionary<string, object> { { nameof(CurrentValue), CurrentValue } };
         }
 
         public override void CopyConfig(Dictionary<string, object> value)
         {
             var t = typeof(T);
-            var cv = value[nameof(CurrentValue)];
+            var storedValue = value[nameof(CurrentValue)];
 
             // Stored values arrive as deserialized objects. Enums go through Enum.ToObject, so an
             // integer works. Other types go through Convert.ChangeType, e.g. a long 3 becomes an
             // int 3. A missing key throws KeyNotFoundException.
-            var cvChanged = (T)(t.IsEnum ? Enum.ToObject(t, cv) : Convert.ChangeType(cv, t));
-
-            CurrentValue = cvChanged;
+            CurrentValue = (T)(t.IsEnum ? Enum.ToObject(t, storedValue) : Convert.ChangeType(storedValue, t));
         }
 
         /// <summary>
@@ -81,11 +77,9 @@ namespace BattleRight.SDK.UI.Values
             if (loadedValues != null)
             {
                 var t = typeof(T);
-                var cv = loadedValues[nameof(CurrentValue)];
+                var storedValue = loadedValues[nameof(CurrentValue)];
 
-                var cvChanged = (T)(t.IsEnum ? Enum.ToObject(t, cv) : Convert.ChangeType(cv, t));
-
-                CurrentValue = cvChanged;
+                CurrentValue = (T)(t.IsEnum ? Enum.ToObject(t, storedValue) : Convert.ChangeType(storedValue, t));
             }
         }
 

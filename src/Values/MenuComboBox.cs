@@ -36,27 +36,26 @@ namespace BattleRight.SDK.UI.Values
 
             if (_show)
             {
-                // h is one row's height. The popup shows four rows and scrolls the rest, e.g. 10
-                // items at 20 pixels give 200 pixels of content in an 80 pixel view.
-                var h = MenuSkin.CurrentSkin.box.CalcHeight(new GUIContent(Elements[CurrentValue]), 1);
-                var rclose = new Rect(rect.x, rect.y + MenuSkin.CurrentSkin.box.CalcHeight(new GUIContent(
-                    Elements[CurrentValue]), 1), rect.width,
-                    h * 4);
-                GUI.Box(rclose, "", "box");
+                // The popup shows four rows and scrolls the rest, e.g. 10 items at 20 pixels give
+                // 200 pixels of content in an 80 pixel view.
+                var rowHeight = MenuSkin.CurrentSkin.box.CalcHeight(new GUIContent(Elements[CurrentValue]), 1);
+                var listRect = new Rect(rect.x, rect.y + rowHeight, rect.width,
+                    rowHeight * 4);
+                GUI.Box(listRect, "", "box");
 
                 _backupValue = CurrentValue;
 
-                var rcontainer = new Rect(rclose.x, rclose.y, rclose.width, h * Elements.Length);
-                _scrollPosition = GUI.BeginScrollView(rclose, _scrollPosition, rcontainer, false, false,
+                var contentRect = new Rect(listRect.x, listRect.y, listRect.width, rowHeight * Elements.Length);
+                _scrollPosition = GUI.BeginScrollView(listRect, _scrollPosition, contentRect, false, false,
                     GUIStyle.none, MenuSkin.CurrentSkin.verticalScrollbar);
 
-                var val = GUI.SelectionGrid(rcontainer, _backupValue, Elements, 1,
+                var picked = GUI.SelectionGrid(contentRect, _backupValue, Elements, 1,
                     MenuSkin.CurrentSkin.GetStyle("ComboBoxItem"));
                 // Picking the current element again keeps the list open. Only a different choice
                 // sets the value and closes it.
-                if (val != _backupValue)
+                if (picked != _backupValue)
                 {
-                    CurrentValue = val;
+                    CurrentValue = picked;
                     _show = false;
                 }
 

@@ -41,7 +41,7 @@ namespace BattleRight.SDK.UI
         internal static bool Dragging;
 
         internal Vector2 AddonsScrollPosition;
-        internal Vector2 ASettingsScrollPosition;
+        internal Vector2 SettingsScrollPosition;
 
         /// <summary>
         ///     Create or return the current Instance
@@ -192,8 +192,8 @@ namespace BattleRight.SDK.UI
 
             GUILayout.EndScrollView();
 
-            ASettingsScrollPosition =
-                GUILayout.BeginScrollView(ASettingsScrollPosition, MenuSkin.CurrentSkin.GetStyle("ScrollViewRight"));
+            SettingsScrollPosition =
+                GUILayout.BeginScrollView(SettingsScrollPosition, MenuSkin.CurrentSkin.GetStyle("ScrollViewRight"));
 
             SelectedMenu?.Draw();
 
@@ -384,27 +384,27 @@ namespace BattleRight.SDK.UI
 
 
         /// <summary>
-        /// r is a 16x16 handle centred on the bottom-right corner. E.g. a window at (100,100) sized
+        /// The handle is 16x16, centred on the bottom-right corner. E.g. a window at (100,100) sized
         /// 500x400 gives x 592 to 608 and y 492 to 508.
         /// </summary>
         internal static Rect Resize(Rect window)
         {
-            var r = window;
+            var handle = window;
             var current = Event.current;
 
-            r.xMin = r.xMax - 8;
-            r.xMax += 8;
-            r.yMin = r.yMax - 8;
-            r.yMax += 8;
+            handle.xMin = handle.xMax - 8;
+            handle.xMax += 8;
+            handle.yMin = handle.yMax - 8;
+            handle.yMax += 8;
 
             // Once started with the left button, resizing continues while the static Dragging flag
             // is set, even if the cursor leaves the handle, until MouseUp.
             if (current.type == EventType.MouseUp) Dragging = false;
 
             if (current.type == EventType.MouseDrag)
-                if (current.mousePosition.x > r.xMin && current.mousePosition.x < r.xMax &&
-                    current.mousePosition.y > r.yMin &&
-                    current.mousePosition.y < r.yMax && current.button == 0 ||
+                if (current.mousePosition.x > handle.xMin && current.mousePosition.x < handle.xMax &&
+                    current.mousePosition.y > handle.yMin &&
+                    current.mousePosition.y < handle.yMax && current.button == 0 ||
                     Dragging)
                 {
                     // Width is kept within 470 to 670 pixels and height within 300 to 500.

@@ -24,7 +24,7 @@ namespace BattleRight.SDK.UI.Values
         /// Bridges the float slider to the int value. Math.Round rounds midpoints to even, e.g. 2.5
         /// to 2 and 3.5 to 4.
         /// </summary>
-        private float current
+        private float SliderValue
         {
             get => CurrentValue;
             set => CurrentValue = (int)Math.Round(value);
@@ -33,8 +33,8 @@ namespace BattleRight.SDK.UI.Values
         public override void Draw()
         {
             GUILayout.Label($"{DisplayName} ({CurrentValue})");
-            current = GUILayout.HorizontalSlider(current, MinValue, MaxValue, MenuSkin.CurrentSkin.horizontalSlider,
-                MenuSkin.CurrentSkin.horizontalSliderThumb);
+            SliderValue = GUILayout.HorizontalSlider(SliderValue, MinValue, MaxValue,
+                MenuSkin.CurrentSkin.horizontalSlider, MenuSkin.CurrentSkin.horizontalSliderThumb);
         }
     }
 }
